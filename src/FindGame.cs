@@ -36,7 +36,7 @@ public class FindGame : MonoBehaviour {
 			string[] roomNames = new string[photonRooms.Length];
 			string[] roomPings = new string[photonRooms.Length];
 			for (int i = 0; i < photonRooms.Length; i++) {
-			   	// Needs an int "Ping" property on every room, which CreateGame stores.
+			   	// Needs an int "Ping" property on every room, which CreateGame and quick match store.
 			   	string ping = ((int)photonRooms [i].customProperties ["Ping"]).ToString ();
 			   	
 				roomPings [i] = ping;

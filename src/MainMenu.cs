@@ -157,6 +157,10 @@ public class MainMenu : Photon.PunBehaviour {
 		// Rooms hold two players. The name comes from the nickname, so two players with the same
 		// nickname cannot both create a room at once.
 		options.MaxPlayers = 2;
+		// Listed for the lobby like CreateGame's rooms, since FindGame reads "Ping" of every room.
+		options.CustomRoomPropertiesForLobby = new string[] { "Ping" };
+		options.CustomRoomProperties = new ExitGames.Client.Photon.Hashtable ();
+		options.CustomRoomProperties.Add ("Ping", PhotonNetwork.GetPing ());
 		Debug.Log ("trying to create room");
 		PhotonNetwork.CreateRoom (SoccerCarProperties.GetLocalNickName () + " Game", options, TypedLobby.Default);
 		int attempts = 0;
