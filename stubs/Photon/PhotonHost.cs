@@ -46,8 +46,8 @@ public static class PhotonHost
 
 	public static bool Join (string nick, string roomName)
 	{
-		Room found = PhotonNetwork.rooms.Find (r => r.name == roomName);
-		if (found == null || found.playerCount >= found.maxPlayers)
+		Room found = PhotonNetwork.OpenRoom (roomName);
+		if (found == null)
 			return false;
 		PhotonNetwork.Enter (found, Peer (nick));
 		return true;

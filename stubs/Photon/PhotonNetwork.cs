@@ -194,8 +194,8 @@ public static class PhotonNetwork
 			CreateRoom (roomName, new RoomOptions (), TypedLobby.Default);
 			return;
 		}
-		Room found = connected ? rooms.Find (r => r.name == roomName) : null;
-		if (found == null || found.playerCount >= found.maxPlayers) {
+		Room found = connected ? OpenRoom (roomName) : null;
+		if (found == null) {
 			Raise (b => b.OnPhotonJoinRoomFailed (new object[] { 32758, "The game " + roomName + " is missing or full" }));
 			return;
 		}
@@ -239,6 +239,14 @@ public static class PhotonNetwork
 		copy.GetComponent<PhotonView> ().TransferOwnership (owner);
 		copy.SetActive (true);
 		return copy;
+	}
+
+	/// <summary>
+	/// The room of that name while it has a free place, else null.
+	/// </summary>
+	internal static Room OpenRoom (string roomName)
+	{
+		return rooms.Find (r => r.name == roomName && r.playerCount < r.maxPlayers);
 	}
 
 	internal static void Enter (Room target, PhotonPlayer who)
