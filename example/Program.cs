@@ -262,7 +262,10 @@ public static class Program
 				PhotonHost.Drop ();
 				break;
 			case "show":
-				Show ();
+				if (w.Length > 1)
+					Show (string.Join (" ", w.Skip (1)));
+				else
+					Show ();
 				break;
 			default:
 				Console.WriteLine ("unknown command: " + w [0]);
@@ -335,13 +338,27 @@ public static class Program
 			if (g.GetComponent<Toggle> ())
 				Console.WriteLine (g.name + ": " + (g.GetComponent<Toggle> ().isOn ? "on" : "off"));
 			Image image = g.GetComponent<Image> ();
-			if (image && (image.sprite || image.fillAmount < 1))
-				Console.WriteLine (g.name + ": sprite " + (image.sprite ? image.sprite.name : "none") + " fill " + image.fillAmount.ToString (CultureInfo.InvariantCulture));
+			if (image)
+				Console.WriteLine (g.name + ": sprite " + (image.sprite ? image.sprite.name : "none") + " fill " + image.fillAmount.ToString (CultureInfo.InvariantCulture) + " alpha " + image.alpha.ToString (CultureInfo.InvariantCulture));
 			if (g.GetComponent<Rigidbody> ())
 				Console.WriteLine (g.name + " at " + g.GetComponent<Rigidbody> ().position);
 			PhotonView view = g.GetComponent<PhotonView> ();
 			if (view)
 				Console.WriteLine (g.name + ": owner " + (view.owner == null ? "none" : view.owner.ID.ToString ()) + (view.isMine ? " mine" : " other"));
 		}
+	}
+
+	/// <summary>
+	/// One object, active or not: where it stands, and its texture and shadows where it has a Renderer.
+	/// </summary>
+	static void Show (string name)
+	{
+		GameObject g = EngineHost.Find (name);
+		if (g == null)
+			throw new KeyNotFoundException ("no object named " + name);
+		Transform t = g.transform;
+		Renderer r = g.GetComponent<Renderer> ();
+		Console.WriteLine (name + ": " + (g.activeInHierarchy ? "active" : "inactive") + " at " + t.position + " turned " + t.eulerAngles + " scale " + t.localScale
+			+ (r ? " texture " + (r.material.mainTexture ? r.material.mainTexture.name : "none") + " shadows " + (r.shadowCastingMode == UnityEngine.Rendering.ShadowCastingMode.On ? "on" : "off") : ""));
 	}
 }

@@ -36,6 +36,14 @@ namespace UnityEngine
 			prefabs [prefab.name] = prefab;
 		}
 
+		/// <summary>
+		/// The object of that name, active or not; an active one first.
+		/// </summary>
+		public static GameObject Find (string name)
+		{
+			return GameObject.all.Where (g => g.name == name).OrderBy (g => !g.activeInHierarchy).FirstOrDefault ();
+		}
+
 		public static void SetAxis (string axisName, float value)
 		{
 			Input.axes [axisName] = value;

@@ -39,7 +39,7 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public float fillAmount = 1;
-		internal float alpha = 1;
+		public float alpha { get; private set; } = 1;
 
 		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale)
 		{
