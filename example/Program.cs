@@ -159,8 +159,8 @@ public static class Program
 		game.gameObject.AddComponent<PhotonView> ();
 		game.prefabBall = ballPrefab;
 		game.prefabCar = carPrefab;
-		game.ReSpawnServer = Child ("ReSpawnServer", null, 0, 0.25f, -10);
-		game.ReSpawnClient = Child ("ReSpawnClient", null, 0, 0.25f, 10);
+		game.ReSpawnServer = Child ("ReSpawnServer", null, 0, 0.25f, 10);
+		game.ReSpawnClient = Child ("ReSpawnClient", null, 0, 0.25f, -10);
 		game.spawnBall = Child ("spawnBall", null, 0, 0.5f, 0);
 		game.gameUI = UI<GameUI> ();
 		game.gameUI.goaal.gameObject.SetActive (false);
@@ -168,7 +168,7 @@ public static class Program
 		game.gameUI.count.gameObject.SetActive (false);
 
 		Box ("Ground", new Vector3 (0, -0.5f, 0), new Vector3 (40, 1, 60), false);
-		// The master's car starts at ReSpawnClient facing -z, toward the gate where the server scores.
+		// The master's car starts at ReSpawnServer facing -z, toward the gate where the server scores.
 		Box ("ServerGate", new Vector3 (0, 1, -28), new Vector3 (10, 2, 2), true).gameObject.AddComponent<Gate> ().goalTeam = SoccerCarTeam.Server;
 		Box ("ClientGate", new Vector3 (0, 1, 28), new Vector3 (10, 2, 2), true).gameObject.AddComponent<Gate> ().goalTeam = SoccerCarTeam.Client;
 		BoxCollider fuel = Box ("Fuel", new Vector3 (8, 0.5f, 0), Vector3.one, true);

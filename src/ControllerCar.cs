@@ -71,7 +71,7 @@ public class ControllerCar : MonoBehaviour {
 	/// </summary>
 	public float hitBallUpIntensity = 13f;
 	/// <summary>
-	/// Used as the Lerp factor when turning toward the ball while boosting.
+	/// How fast the car turns toward the ball while boosting: the Lerp factor is this times the frame time.
 	/// </summary>
 	public float speedAutoRotationBoost = 10f;
 	/// ************
@@ -229,7 +229,7 @@ public class ControllerCar : MonoBehaviour {
 			Transform target = game.myBall.transform;
 			transform.LookAt(target);
 			Quaternion newRotation = transform.rotation;
-			transform.rotation = Quaternion.Lerp(oldRotation, newRotation, speedAutoRotationBoost );
+			transform.rotation = Quaternion.Lerp(oldRotation, newRotation, speedAutoRotationBoost * Time.deltaTime);
 			// Keeps only the yaw, so facing the ball never tilts the car.
 			transform.rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0);
 		}
@@ -244,7 +244,7 @@ public class ControllerCar : MonoBehaviour {
 		Transform target = game.myBall.transform;
 		transform.LookAt(target);
 		Quaternion newRotation = transform.rotation;
-		transform.rotation = Quaternion.Lerp(oldRotation, newRotation, speedAutoRotationBoost );
+		transform.rotation = Quaternion.Lerp(oldRotation, newRotation, speedAutoRotationBoost * Time.deltaTime);
 		transform.rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0);
 
 	}
@@ -302,10 +302,10 @@ public class ControllerCar : MonoBehaviour {
             }
             else
             {
-                WheelLeftFront.transform.Rotate(Vector3.left * vertical * WheelRotationVelocity);
-                WheelRightFront.transform.Rotate(Vector3.left * vertical * WheelRotationVelocity);
-                WheelLeftBack.transform.Rotate(Vector3.left * vertical * WheelRotationVelocity);
-                WheelRightBack.transform.Rotate(Vector3.left * vertical * WheelRotationVelocity);
+                WheelLeftFront.transform.Rotate(Vector3.right * vertical * WheelRotationVelocity);
+                WheelRightFront.transform.Rotate(Vector3.right * vertical * WheelRotationVelocity);
+                WheelLeftBack.transform.Rotate(Vector3.right * vertical * WheelRotationVelocity);
+                WheelRightBack.transform.Rotate(Vector3.right * vertical * WheelRotationVelocity);
             }
         }
     }

@@ -67,7 +67,7 @@ public class FindGame : MonoBehaviour {
 	IEnumerator TryEnterOnGame(){
 		if (PhotonNetwork.inRoom) {
 			Debug.Log ("TryEnterOnGame: already in a room="+PhotonNetwork.room.name);
-			yield return 0;
+			yield break;
 		}
 
 		Debug.Log ("trying to join room="+FindGameChoosed);

@@ -155,7 +155,7 @@ public class Game : Photon.PunBehaviour {
 
 	IEnumerator ShowingTimeIsUp(){
 		gameUI.TimeIsUp.gameObject.SetActive (true);
-		serverCar.myControllerCar.enabled = false;
+		myCar.myControllerCar.enabled = false;
 		yield return new WaitForSeconds(endTimerWaitTime);
 		gameUI.TimeIsUp.gameObject.SetActive (false);
 	}
@@ -190,10 +190,10 @@ public class Game : Photon.PunBehaviour {
 			return _serverCar;
 		}
 		// Velocity dotted with the vector from ball to car. Moving toward the ball gives a
-		// negative value, so the larger value wins.
+		// negative value, so the smaller value wins.
 		float dotProdA = Vector3.Dot (serverCar.myRigidBody.velocity, (serverCar.myRigidBody.position - myBall.transform.position));
 		float dotProdB = Vector3.Dot (clientCar.myRigidBody.velocity, (clientCar.myRigidBody.position - myBall.transform.position));
-		if (dotProdA > dotProdB) {
+		if (dotProdA < dotProdB) {
 			return serverCar;
 		} else {
 			return clientCar;

@@ -61,7 +61,7 @@ public class MainMenu : Photon.PunBehaviour {
 		mainMenuUI.Training.onClick.AddListener (Tranining);
 		mainMenuUI.Training.onClick.AddListener (EffectsManager.OnClickButton);
 
-		// Runs for the life of the menu and reconnects whenever the lobby is lost.
+		// Runs for the life of the menu and reconnects whenever the lobby is lost outside a room.
 		StartCoroutine (TryJoinLobby ());
 		if (!string.IsNullOrEmpty(SoccerCarProperties.GetLocalNickName())) {
 			mainMenuUI.nickname.text = SoccerCarProperties.GetLocalNickName();
@@ -104,9 +104,9 @@ public class MainMenu : Photon.PunBehaviour {
 	IEnumerator TryJoinLobby(){
 		
 		while (true) {
-			// Checks every 0.5 s. When out of the lobby, it reconnects to the best region and
-			// waits 5 s before checking again, so an attempt in progress is not cut off.
-			if (!PhotonNetwork.insideLobby) {
+			// Checks every 0.5 s. When out of the lobby and of any room, it reconnects to the best
+			// region and waits 5 s before checking again, so an attempt in progress is not cut off.
+			if (!PhotonNetwork.insideLobby && !PhotonNetwork.inRoom) {
 				Debug.Log ("Trying to Connect best region");
 				PhotonNetwork.Disconnect ();
 				PhotonNetwork.ConnectUsingSettings (NetManager.instance.gameVersion);
@@ -199,7 +199,7 @@ public class MainMenu : Photon.PunBehaviour {
 			Debug.Log ("cant create game not inside lobby");
 			return;
 		}
-		if (SoccerCarProperties.GetClientNickName() == string.Empty) {
+		if (SoccerCarProperties.GetLocalNickName() == string.Empty) {
 			Debug.Log ("Choose a valid nickName!");
 			return;
 		}

@@ -56,7 +56,7 @@ public class NetCar : Photon.PunBehaviour
 
         // Only the owning client drives this car; remote copies follow the network.
         myControllerCar.enabled = photonView.isMine;
-        myControllerCar.SelectCarGraphics (SoccerCarProperties.GetLocalCarIndice());
+        myControllerCar.SelectCarGraphics (NetManager.GetPlayerProperty<int> ("CarIndice", photonView.owner.ID));
 
         // Runs after the enable above, so the owner's controls are paused again for the spawn
         // wait.
@@ -99,7 +99,7 @@ public class NetCar : Photon.PunBehaviour
     [PunRPC]
     private void ReSpawn ()
     {
-        transform.position = PhotonNetwork.isMasterClient ? game.ReSpawnClient.position : game.ReSpawnServer.position;
+        transform.position = photonView.owner.isMasterClient ? game.ReSpawnServer.position : game.ReSpawnClient.position;
         // Clears momentum so the car does not carry speed from before the reset.
         myRigidBody.velocity = Vector3.zero;
         myRigidBody.angularVelocity = Vector3.zero;

@@ -206,7 +206,7 @@ public class JobTests
 	public void BallGoesToTheNearestCarAndOwnershipIsHandedOverOnRequestButNeverACar ()
 	{
 		Online ("Alice");
-		// Both cars stand on the master's spawn point: on a tie the client car wins.
+		// The cars stand as far from the ball, on their spawn points: on a tie the client car wins.
 		Assert.Equal (2, Find<PhotonView> ("Ball").owner.ID);
 		Then ("move Car 0 0.25 1", "wait 1.5");
 		Assert.True (Find<PhotonView> ("Ball").isMine);

@@ -103,10 +103,22 @@ public class MatchRules
 	}
 
 	[Fact]
+	public void EachCarStartsOnItsOwnersSideWithItsOwnersModel ()
+	{
+		Play ("type nickname Alice", "click nextCar", "click nextCar", "click GoCreateGame", "wait 0.1", "type gameName Arena",
+			"click createGame", "wait 0.1", "peer Bob join Arena", "wait 0.1", "peer Bob spawn Car 5 0.25 -10", "wait 0.1");
+		Game game = Find<Game> ("Game");
+		Assert.Equal (game.ReSpawnServer.position, game.serverCar.transform.position);
+		Assert.Equal (game.ReSpawnClient.position, game.clientCar.transform.position);
+		Assert.Equal ("car2", game.serverCar.transform.FindChild ("carmini/CarMiniBody").GetComponent<MeshRenderer> ().material.mainTexture.name);
+		Assert.Equal ("car0", game.clientCar.transform.FindChild ("carmini/CarMiniBody").GetComponent<MeshRenderer> ().material.mainTexture.name);
+	}
+
+	[Fact]
 	public void BoostTurnsTheCarToTheBallWhenAutoTargetIsOn ()
 	{
 		Play ("click GoOptions", "wait 0.1", "toggle autoTargetBoost on", "click backMainMenu", "wait 0.1", "click Training", "wait 0.1",
-			"type gameName P", "click createGame", "wait 4.5", "move Ball 10 0.5 10", "touch Boost 1", "wait 0.2");
+			"type gameName P", "click createGame", "wait 4.5", "move Ball 10 0.5 10", "touch Boost 1", "wait 0.3");
 		Assert.InRange (Find<Transform> ("Car").eulerAngles.y, 89, 91);
 	}
 
