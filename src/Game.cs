@@ -86,7 +86,7 @@ public class Game : Photon.PunBehaviour {
 		if (PhotonNetwork.isMasterClient) {
 			gameObject.AddComponent<GameController>();
 		} else {
-			PhotonNetwork.Instantiate(prefabCar.name, Vector3.zero,Quaternion.identity, 0).GetComponent<NetCar>();
+			PhotonNetwork.Instantiate(prefabCar.name, Vector3.zero,Quaternion.identity, 0);
 		}
 		UpdateScoreBoard();
 		EffectsManager.OnGameStart ();

@@ -27,8 +27,8 @@ public class GameController : MonoBehaviour {
 			game.MaxTimeGame = SoccerCarProperties.GetGameTimer ();
 		}
 		Debug.Log ("MatimeGame read from props="+ game.MaxTimeGame);
-		Ball ball = PhotonNetwork.Instantiate (game.prefabBall.name, Vector3.zero,Quaternion.identity, 0).GetComponent<Ball>();
-		NetCar serverCar = PhotonNetwork.Instantiate(game.prefabCar.name, Vector3.zero,Quaternion.identity, 0).GetComponent<NetCar>();
+		PhotonNetwork.Instantiate (game.prefabBall.name, Vector3.zero,Quaternion.identity, 0);
+		PhotonNetwork.Instantiate(game.prefabCar.name, Vector3.zero,Quaternion.identity, 0);
 		// Respawn sends RPCs to the ball and cars, so they must be instantiated first. The client
 		// car may not exist yet.
 		Respawn ();
